@@ -1,0 +1,5 @@
+using CORE;
+
+public class ArrowPool : ObjectPool<ArrowPool, ArrowPoolObject, ArrowInfo>
+{
+}

@@ -1,0 +1,5 @@
+using CORE;
+
+public class BonusPool : ObjectPool<BonusPool, BonusPoolObject, int>
+{
+}

@@ -1,0 +1,67 @@
+using CORE.Extensions;
+using CORE.FSM;
+using UnityEngine;
+
+public class GhostChaseState: State<Ghost, GhostState>
+{
+    private float speed;
+
+    protected override void init()
+    {
+        StateID = GhostState.Chase;
+
+        speed = parent.Speed;
+    }
+
+    public override void Enter()
+    {
+        speed = speed * parent.ChaseSpeedFactor;
+        speed = Mathf.Clamp(speed, 0, parent.MaxSpeed);
+        parent.SetSpeed(speed);
+
+        parent.FrameAnimator.StartAnimation("Chase");
+
+        if (parent.Location != parent.TargetLocation)
+        {
+            parent.MoveTo(parent.TargetLocation, moveNext);
+        }
+        else
+        {
+            moveNext();
+        }
+
+        if (parent.ChaseTime != -1)
+        {
+            parent.Invoke(() =>
+            {
+                fsm.ChangeState(GhostState.Scatter);
+            }, parent.ChaseTime);
+        }
+    }
+
+    public override void Exit()
+    {
+        parent.SetSpeed(parent.Speed);
+
+        parent.StopMoving();
+
+        parent.FrameAnimator.StopAnimation();
+
+        StopAllCoroutines();
+    }
+
+    private void moveNext()
+    {
+        var pathParams = Ghost.GetToPathmanWay(parent.Location);
+        if (pathParams.Count > 1)
+        {
+            var newLocation = pathParams[1];
+
+            parent.MoveTo(newLocation, moveNext);
+        }
+        else
+        {
+            fsm.ChangeState(GhostState.Scatter);
+        }
+    }
+}

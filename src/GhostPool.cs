@@ -1,0 +1,5 @@
+using CORE;
+
+public class GhostPool : ObjectPool<GhostPool, GhostPoolObject, GhostInfo>
+{
+}

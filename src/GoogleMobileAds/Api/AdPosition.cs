@@ -1,0 +1,16 @@
+/*
+ * Screen anchor positions for ads, with fixed integers from zero to six.
+ */
+namespace GoogleMobileAds.Api
+{
+    public enum AdPosition
+    {
+        Top = 0,
+        Bottom = 1,
+        TopLeft = 2,
+        TopRight = 3,
+        BottomLeft = 4,
+        BottomRight = 5,
+        Center = 6
+    }
+}

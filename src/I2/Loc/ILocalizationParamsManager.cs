@@ -1,0 +1,10 @@
+/*
+ * Supplies the value of a named localization parameter.
+ */
+namespace I2.Loc
+{
+    public interface ILocalizationParamsManager
+    {
+        string GetParameterValue(string Param);
+    }
+}

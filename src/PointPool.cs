@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class PointPool : CORE.ObjectPool<PointPool, PointPoolObject, PointInfo>
+{
+}
