@@ -50,6 +50,8 @@ public class GoogleAnalytics : MultiSceneSingletonGameObject<GoogleAnalytics>
         ActionController.OpenPlayLevelDialog += onOpenPlayLevelDialog;
         ActionController.OpenBuyLevelDialog += onOpenBuyLevelDialog;
         ActionController.AfterPurchasing += onAfterPurchasing;
+        ActionController.OpenShopDialog += onOpenShopDialog;
+        ActionController.LostLive += onLostLive;
     }
 
     private void unsubscribe()
@@ -73,6 +75,8 @@ public class GoogleAnalytics : MultiSceneSingletonGameObject<GoogleAnalytics>
         ActionController.OpenPlayLevelDialog -= onOpenPlayLevelDialog;
         ActionController.OpenBuyLevelDialog -= onOpenBuyLevelDialog;
         ActionController.AfterPurchasing -= onAfterPurchasing;
+        ActionController.OpenShopDialog -= onOpenShopDialog;
+        ActionController.LostLive -= onLostLive;
     }
 
     private void onABTest(int testNumber, GameMode mode)
