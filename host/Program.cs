@@ -20,8 +20,15 @@ public static class Program
 			if (line.Length == 0 || line.StartsWith("#"))
 				continue;
 			Console.WriteLine("> " + line);
-			if (!Run(line))
-				return;
+			try
+			{
+				if (!Run(line))
+					return;
+			}
+			catch (Exception e) when (e is FormatException || e is ArgumentException)
+			{
+				Console.WriteLine("bad command: " + line);
+			}
 		}
 		World.Quit();
 	}
@@ -46,15 +53,18 @@ public static class Program
 				Click(rest);
 				break;
 			case "type":
-				var name = words.Length > 1 ? words[1] : "";
-				var input = TextScreen.Visible().LastOrDefault(g => TextScreen.Name(g) == name && g.GetComponent<InputField>() != null);
+				// The longest run of words after `type` that names a visible input field; the rest is the text.
+				var fields = TextScreen.Visible().Where(g => g.GetComponent<InputField>() != null).ToList();
+				int n = words.Length;
+				GameObject input = null;
+				while (--n > 0 && (input = fields.LastOrDefault(g => TextScreen.Name(g) == string.Join(" ", words.Skip(1).Take(n)))) == null) { }
 				if (input == null)
-					Console.WriteLine("no input field " + name);
+					Console.WriteLine("no input field " + rest);
 				else
-					input.GetComponent<InputField>().text = words.Length > 2 ? rest.Substring(name.Length).Trim() : "";
+					input.GetComponent<InputField>().text = string.Join(" ", words.Skip(n + 1));
 				break;
 			case "tap":
-				LeanTouch.SimulateTap(TextScreen.CellToScreen(int.Parse(words[1]), int.Parse(words[2])));
+				LeanTouch.SimulateTap(TextScreen.CellToScreen(int.Parse(words.ElementAtOrDefault(1)), int.Parse(words.ElementAtOrDefault(2))));
 				break;
 			case "swipe":
 				var from = new Vector2(Screen.width / 2f, Screen.height / 2f);

@@ -59,7 +59,7 @@ public class GameOverDialog : JumpingDialog
 
   public void Play()
   {
-    CloseDialog();
+    base.CloseDialog();
     GameController.Instance.LoadLevel(PlayerData.CurrentLevel, 1);
   }
   public void Menu() => GameController.Instance.GoToMenu();

@@ -202,7 +202,7 @@ namespace DG.Tweening
 				catch (Exception e)
 				{
 					t.killed = true;
-					World.Output("[log] exception " + e.GetType().Name + ": " + e.Message);
+					World.Log(e);
 				}
 			}
 			list.RemoveAll(t => t.killed || t.parent != null);

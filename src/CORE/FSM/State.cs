@@ -28,7 +28,7 @@ namespace CORE.FSM
             }
         }
 
-        internal void Init(TParent parent, StateMachine<TParent, TState> fsm)
+        internal void setUp(TParent parent, StateMachine<TParent, TState> fsm)
         {
             this.parent = parent;
             this.fsm = fsm;

@@ -31,7 +31,7 @@ namespace CORE.FSM
             foreach (var asset in states)
             {
                 var state = (State<TParent, TState>)UnityEngine.Object.Instantiate(asset);
-                state.Init(parent, this);
+                state.setUp(parent, this);
                 this.states[state.StateID] = state;
             }
             ChangeState(initialState);
