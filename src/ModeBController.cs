@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
 
-public class ModeBController : GameController
+public class ModeBController : ModeAController
 {
     private Vector3Int wishedDirection;
     private SwipeInput swipeInput;
@@ -64,43 +64,7 @@ public class ModeBController : GameController
     protected override void createObjects(int[,] map, bool needCreatePoints, bool needCreateArrows)
     {
         wishedDirection = Vector3Int.zero;
-
-        for (int x = 0; x < map.GetLongLength(0); x++)
-        {
-            for (int y = 0; y < map.GetLongLength(1); y++)
-            {
-                var location = new Vector3Int(x, y, 0);
-                switch (map[x, y])
-                {
-                    case 1:
-                        if (needCreatePoints)
-                        {
-                            points.Add(cretePoint(false, location));
-                        }
-                        break;
-                    case 2:
-                        if (needCreatePoints)
-                        {
-                            points.Add(cretePoint(true, location));
-                        }
-                        break;
-                    case 4:
-                        if (pathmans.Count < lives)
-                        {
-                            pathmans.Add(cretePathman(location));
-                        }
-                        break;
-                    case 9:
-                        tunnelsLocations.Add(location);
-                        break;
-                }
-
-                if (map[x, y] > 4 && map[x, y] < 9)
-                {
-                    ghosts.Add(creteGhost(map[x, y] - 4, location));
-                }
-            }
-        }
+        base.createObjects(map, needCreatePoints, false);
     }
 
     private void onSwipe(Vector3Int direction)
