@@ -53,6 +53,7 @@ public class AudioController : MultiSceneSingletonGameObject<AudioController>
         ActionController.PathmanOnBonus += OnPathmanOnBonus;
         ActionController.PathmanMetGhost += OnPathmanMetGhost;
         ActionController.ChangeSoundsState += OnSoundsStateChanged;
+        SetSoundsState(PlayerData.IsMusicOn);
     }
 
     private void OnDestroy()

@@ -12,7 +12,8 @@ public class LoadingController : MultiSceneSingletonGameObject<LoadingController
     private List<GameObject> m_DebugPrefabs;
     public void OnEnable()
     {
-        if (PlayerData.FirstStart)
+        var firstStart = PlayerData.FirstStart;
+        if (firstStart)
         {
             PlayerData.ABTest = true;
             var random = UnityEngine.Random.Range(0,10);
@@ -61,7 +62,7 @@ public class LoadingController : MultiSceneSingletonGameObject<LoadingController
         var iap = IAPManager.Instance;
         this.Invoke(() =>
         {
-            ActionController.StartGame.Invoke(PlayerData.FirstStart);
+            ActionController.StartGame.Invoke(firstStart);
         }); 
         
 
