@@ -82,7 +82,7 @@ public class PlayJobsTests : GameTest
 		waitFor("Level: Meadow  2");
 		Assert.Equal("#P..", row(1));
 		waitFor("open dialogs: RewardDialog");
-		Assert.True(PlayerData.GetLevelDone(1));
+		Assert.True(PlayerData.GetLevelDone(1) && Logged("[analytics] event DoneStage 1 1 0") && Logged("[analytics] event DoneLevel 1 2 0"));
 		int crystals = PlayerData.Crystals;
 		Do("click Push");
 		waitFor("[Collect]", 30);
@@ -127,6 +127,9 @@ public class PlayJobsTests : GameTest
 		Do("wait 2.5", "click Pause");
 		var paused = Screen;
 		var field = row(2);
+		var direction = UnityEngine.Object.FindObjectOfType<Arrow>().Direction;
+		Do("tap 3 2");
+		Assert.Equal(direction, UnityEngine.Object.FindObjectOfType<Arrow>().Direction);
 		Assert.Contains("open dialogs: PauseDialog", paused);
 		Assert.Contains("LevelName: Meadow", paused);
 		Assert.Contains("Stage: 1/2", paused);
@@ -156,7 +159,7 @@ public class PlayJobsTests : GameTest
 		waitFor("open dialogs: LastChanceDialog");
 		Assert.Contains("Lives: 0", Screen);
 		Do("click Watch");
-		Assert.True(Logged("[ads] rewarded video shown"));
+		Assert.True(Logged("[ads] rewarded video shown") && Logged("[analytics] event LoseLive 1 1 0") && Logged("[analytics] event LastChance 1 yes 0"));
 		Assert.Contains("Lives: 1", Screen);
 		Assert.Contains("Counter: 3", Screen);
 		waitFor("Lives: 0");

@@ -25,6 +25,9 @@ namespace UnityEngine
 		{
 			get
 			{
+				// A collider that is off, or on an inactive object, has empty bounds, as in Unity.
+				if (!enabled || !gameObject.activeInHierarchy)
+					return new Bounds();
 				float d = worldRadius * 2;
 				return new Bounds(transform.position, new Vector3(d, d, 0));
 			}

@@ -32,7 +32,7 @@ namespace UnityEngine
 				var b = g.GetComponent<Button>();
 				if (b != null)
 				{
-					var parts = new List<string> { b.IsActive() && b.IsInteractable() && canvasAlpha(g) >= 1 ? $"[{Name(g)}]" : $"({Name(g)})" };
+					var parts = new List<string> { b.IsInteractable() && canvasAlpha(g) >= 1 ? $"[{Name(g)}]" : $"({Name(g)})" };
 					var image = g.GetComponent<Image>();
 					if (image != null && image.sprite != null)
 						parts.Add("{" + image.sprite.name + "}");

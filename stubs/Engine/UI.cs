@@ -10,7 +10,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase<TCall> where TCall : System.Delegate
 	{
 		protected List<TCall> calls = new List<TCall>();
-		public void RemoveAllListeners() => calls.Clear();
 
 		// Stand-in only: the engine calls it on a cloned component; listeners aimed at objects of the cloned tree follow the clones.
 		public void CopyForClone(System.Func<object, object> map)
@@ -40,74 +39,50 @@ namespace UnityEngine.Events
 	}
 }
 
-namespace UnityEngine.EventSystems
-{
-	public class UIBehaviour : MonoBehaviour
-	{
-		public virtual bool IsActive() => enabled && gameObject.activeInHierarchy;
-	}
-}
-
 namespace UnityEngine
 {
 	public class CanvasGroup : Behaviour
 	{
 		public float alpha = 1;
-		public bool interactable = true;
-		public bool blocksRaycasts = true;
 	}
 }
 
 namespace UnityEngine.UI
 {
-	public class Graphic : EventSystems.UIBehaviour
+	public class Graphic : MonoBehaviour
 	{
 		public Color color = Color.white;
 	}
 
-	public class MaskableGraphic : Graphic { }
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text = "";
 		public int fontSize = 14;
 	}
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public Sprite sprite;
 	}
 
-	public class Selectable : EventSystems.UIBehaviour
+	public class Selectable : MonoBehaviour
 	{
 		public bool interactable = true;
 
-		public virtual bool IsInteractable()
-		{
-			if (!interactable)
-				return false;
-			for (var t = transform; t != null; t = t.parent)
-			{
-				var g = t.GetComponent<CanvasGroup>();
-				if (g != null && g.enabled && !g.interactable)
-					return false;
-			}
-			return true;
-		}
+		// Stand-in only: whether a tap reaches it (enabled, active and interactable).
+		public bool IsInteractable() => enabled && gameObject.activeInHierarchy && interactable;
 	}
 
 	public class Button : Selectable
 	{
-		public class ButtonClickedEvent : UnityEvent { }
-
-		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+		public UnityEvent onClick = new UnityEvent();
 
 		protected internal override void OnCloned(Object source, System.Func<object, object> map) => onClick.CopyForClone(map);
 
 		// Stand-in only: a tap on the button; it goes nowhere while the button is off or not interactable.
 		public bool Click()
 		{
-			if (!IsActive() || !IsInteractable())
+			if (!IsInteractable())
 				return false;
 			onClick.Invoke();
 			return true;
@@ -116,9 +91,7 @@ namespace UnityEngine.UI
 
 	public class InputField : Selectable
 	{
-		public class OnChangeEvent : UnityEvent<string> { }
-
-		public OnChangeEvent onValueChanged = new OnChangeEvent();
+		public UnityEvent<string> onValueChanged = new UnityEvent<string>();
 
 		protected internal override void OnCloned(Object source, System.Func<object, object> map) => onValueChanged.CopyForClone(map);
 		string current = "";

@@ -1,6 +1,5 @@
 /*
- * How an IDataPersister's state is kept: the tag its Data is stored under and whether it is read,
- * written, both or neither.
+ * How an IDataPersister's state is kept: the persistence type it is set to with its data tag.
  */
 namespace CORE.SessionData
 {
@@ -8,13 +7,6 @@ namespace CORE.SessionData
     {
         public enum PersistenceType
         {
-            DoNotPersist,
-            ReadOnly,
-            WriteOnly,
-            ReadWrite
         }
-
-        public string dataTag;
-        public PersistenceType persistenceType = PersistenceType.ReadWrite;
     }
 }
