@@ -50,7 +50,7 @@ namespace DG.Tweening
 
 	public abstract class Tweener : Tween { }
 
-	internal sealed class TweenerCore<T> : Tweener
+	internal sealed class ValueTween<T> : Tweener
 	{
 		private readonly Func<T> getter;
 		private readonly Action<T> setter;
@@ -59,7 +59,7 @@ namespace DG.Tweening
 		private T start, end;
 		private bool captured;
 
-		internal TweenerCore(Func<T> getter, Action<T> setter, T end, float duration, Func<T, T, float, T> lerp, Func<T, T, T> add)
+		internal ValueTween(Func<T> getter, Action<T> setter, T end, float duration, Func<T, T, float, T> lerp, Func<T, T, T> add)
 		{
 			this.getter = getter;
 			this.setter = setter;
@@ -155,13 +155,13 @@ namespace DG.Tweening
 		public static Sequence Sequence() => add(new Sequence());
 
 		public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration) =>
-			add(new TweenerCore<float>(getter, setter, endValue, duration, (a, b, k) => a + (b - a) * k, (a, b) => a + b));
+			add(new ValueTween<float>(getter, setter, endValue, duration, (a, b, k) => a + (b - a) * k, (a, b) => a + b));
 
 		public static Tweener To(Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration) =>
-			add(new TweenerCore<Vector3>(getter, setter, endValue, duration, (a, b, k) => a + (b - a) * k, (a, b) => a + b));
+			add(new ValueTween<Vector3>(getter, setter, endValue, duration, (a, b, k) => a + (b - a) * k, (a, b) => a + b));
 
 		public static Tweener ToAlpha(Func<Color> getter, Action<Color> setter, float endValue, float duration) =>
-			add(new TweenerCore<Color>(getter, setter, new Color(0, 0, 0, endValue), duration,
+			add(new ValueTween<Color>(getter, setter, new Color(0, 0, 0, endValue), duration,
 				(a, b, k) => new Color(a.r, a.g, a.b, a.a + (b.a - a.a) * k), null));
 
 		// Stand-in only: kills every tween (no OnComplete); World.Reset calls it.
