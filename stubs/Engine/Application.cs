@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application, RuntimePlatform, SystemInfo, Debug, Screen and Input (a desktop player, portrait screen).
+// Stand-in for Unity's Application, RuntimePlatform, SystemInfo, Debug and Screen (a desktop player, portrait screen).
 using System;
 using System.IO;
 
@@ -41,12 +41,5 @@ namespace UnityEngine
 	{
 		public static int width => 1080;
 		public static int height => 1920;
-	}
-
-	public enum KeyCode { Escape }
-
-	public static class Input
-	{
-		public static bool GetKey(KeyCode key) => false;
 	}
 }

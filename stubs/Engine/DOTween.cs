@@ -152,6 +152,11 @@ namespace DG.Tweening
 	{
 		private static List<Tween> tweens = new List<Tween>();
 
+		static DOTween()
+		{
+			World.OnFrame += tick;
+		}
+
 		public static Sequence Sequence() => add(new Sequence());
 
 		public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration) =>
@@ -175,8 +180,6 @@ namespace DG.Tweening
 		private static T add<T>(T t) where T : Tween
 		{
 			tweens.Add(t);
-			World.OnFrame -= tick;
-			World.OnFrame += tick;
 			return t;
 		}
 
@@ -227,16 +230,10 @@ namespace DG.Tweening
 
 	public static class TweenExtensions
 	{
-		public static void Kill(this Tween t, bool complete = false)
+		public static void Kill(this Tween t)
 		{
-			if (t == null || t.killed)
-				return;
-			t.killed = true;
-			if (complete)
-			{
-				t.Render(t.duration);
-				t.onComplete?.Invoke();
-			}
+			if (t != null)
+				t.killed = true;
 		}
 
 		public static bool IsPlaying(this Tween t) => t != null && !t.Dead;

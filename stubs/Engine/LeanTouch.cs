@@ -35,14 +35,6 @@ namespace Lean.Touch
 			raise(OnFingerSet, finger);
 		}
 
-		// Handlers of objects destroyed without unsubscribing (arrows left in use at a scene change) are skipped.
-		private static void raise(Action<LeanFinger> handlers, LeanFinger finger)
-		{
-			if (handlers == null)
-				return;
-			foreach (Action<LeanFinger> handler in handlers.GetInvocationList())
-				if (!(handler.Target is UnityEngine.Object target) || target != null)
-					handler(finger);
-		}
+		private static void raise(Action<LeanFinger> handlers, LeanFinger finger) => handlers?.Invoke(finger);
 	}
 }

@@ -80,8 +80,6 @@ namespace UnityEngine.Purchasing
 
 		internal ProductCollection(List<Product> list) => this.list = list;
 
-		public Product[] all => list.ToArray();
-
 		public Product WithID(string id) => list.FirstOrDefault(p => p.definition.id == id);
 	}
 

@@ -38,26 +38,11 @@ namespace CORE.UI.DebugPanel
             addText(newRow(panel.Name), panel.Name, panel.Name);
 
             var rows = new List<KeyValuePair<int, Action>>();
-            foreach (var row in panel.EditIntValueRows ?? new List<EditValueRow<int>>())
-            {
-                rows.Add(new KeyValuePair<int, Action>(row.Index, () => addEditValueRow(row)));
-            }
-            foreach (var row in panel.EditFloatValueRows ?? new List<EditValueRow<float>>())
-            {
-                rows.Add(new KeyValuePair<int, Action>(row.Index, () => addEditValueRow(row)));
-            }
-            foreach (var row in panel.EditStringValueRows ?? new List<EditStringValueRow>())
-            {
-                rows.Add(new KeyValuePair<int, Action>(row.Index, () => addEditStringValueRow(row)));
-            }
-            foreach (var row in panel.ChooseValueRows ?? new List<ChooseValueRow>())
-            {
-                rows.Add(new KeyValuePair<int, Action>(row.Index, () => addChooseValueRow(row)));
-            }
-            foreach (var row in panel.ButtonsRows ?? new List<ButtonsRow>())
-            {
-                rows.Add(new KeyValuePair<int, Action>(row.Index, () => addButtonsRow(row)));
-            }
+            collect(rows, panel.EditIntValueRows, row => () => addEditValueRow(row));
+            collect(rows, panel.EditFloatValueRows, row => () => addEditValueRow(row));
+            collect(rows, panel.EditStringValueRows, row => () => addEditStringValueRow(row));
+            collect(rows, panel.ChooseValueRows, row => () => addStepRow(row.Name, "<", ">", row.Getter, add => row.Chooser(add ? 1 : -1)));
+            collect(rows, panel.ButtonsRows, row => () => addButtonsRow(row));
 
             foreach (var row in rows.OrderBy(t => t.Key))
             {
@@ -69,13 +54,27 @@ namespace CORE.UI.DebugPanel
             }
         }
 
+        private static void collect<T>(List<KeyValuePair<int, Action>> rows, List<T> list, Func<T, Action> add) where T : PanelRow
+        {
+            foreach (var row in list ?? new List<T>())
+            {
+                rows.Add(new KeyValuePair<int, Action>(row.Index, add(row)));
+            }
+        }
+
         private void addEditValueRow<T>(EditValueRow<T> row)
         {
-            var go = newRow(row.Name);
+            addStepRow(row.Name, "-", "+", () => row.Getter().ToString(), row.Adder);
+        }
+
+        // A value between two buttons that step it down (false) and up (true), its text read again after each step.
+        private void addStepRow(string name, string down, string up, Func<string> getter, Action<bool> step)
+        {
+            var go = newRow(name);
             Text value = null;
-            addButton(go, row.Name + "-", "-", () => { row.Adder(false); value.text = row.Name + " " + row.Getter(); });
-            value = addText(go, row.Name, row.Name + " " + row.Getter());
-            addButton(go, row.Name + "+", "+", () => { row.Adder(true); value.text = row.Name + " " + row.Getter(); });
+            addButton(go, name + down, down, () => { step(false); value.text = name + " " + getter(); });
+            value = addText(go, name, name + " " + getter());
+            addButton(go, name + up, up, () => { step(true); value.text = name + " " + getter(); });
         }
 
         private void addEditStringValueRow(EditStringValueRow row)
@@ -85,15 +84,6 @@ namespace CORE.UI.DebugPanel
             var inputField = add(inputFieldTemplate, go, row.Name + " input").GetComponent<InputField>();
             inputField.text = row.Getter();
             inputField.onValueChanged.AddListener(str => { row.Setter(str); value.text = row.Name + " " + row.Getter(); });
-        }
-
-        private void addChooseValueRow(ChooseValueRow row)
-        {
-            var go = newRow(row.Name);
-            Text value = null;
-            addButton(go, row.Name + "<", "<", () => { row.Chooser(-1); value.text = row.Name + " " + row.Getter(); });
-            value = addText(go, row.Name, row.Name + " " + row.Getter());
-            addButton(go, row.Name + ">", ">", () => { row.Chooser(1); value.text = row.Name + " " + row.Getter(); });
         }
 
         private void addButtonsRow(ButtonsRow row)
