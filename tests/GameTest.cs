@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +41,20 @@ public abstract class GameTest : IDisposable
 		PlayerData.Mode = mode;
 		PlayerData.NeedTutorial = needTutorial;
 		World.Start(scene);
+	}
+
+	// The mode's balance file as it ships in Resources.
+	protected static string Resource(GameMode mode) =>
+		File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", mode == GameMode.A ? "pathman.json" : "pathman_classic.json"));
+
+	// Saves a version 9.0 copy of the mode's balance, changed by edit, where the game reads it first (the server's 1.0 doesn't replace it).
+	protected static void SaveBalance(GameMode mode, Action<JsonData> edit)
+	{
+		PlayerData.Mode = mode;
+		var json = JsonMapper.ToObject(Resource(mode));
+		json["Version"] = "9.0";
+		edit(json);
+		File.WriteAllText(Balance.PathToBalance, json.ToJson());
 	}
 
 	// Runs host commands, as typed.

@@ -323,7 +323,7 @@ public class MenuJobsTests : GameTest
 	[Fact]
 	public void Job20_RemoteBalanceReplacesAnOlderSavedFileButNotANewerOne()
 	{
-		var json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "pathman.json")).Replace("\"Pack1Crystals\": \"20\"", "\"Pack1Crystals\": \"99\"");
+		var json = Resource(GameMode.A).Replace("\"Pack1Crystals\": \"20\"", "\"Pack1Crystals\": \"99\"");
 		var saved = Path.Combine(Application.persistentDataPath, "pathman.json");
 		File.WriteAllText(saved, json.Replace("\"Version\": \"1.0\"", "\"Version\": \"0.5\""));
 		menu();

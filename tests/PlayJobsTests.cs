@@ -1,26 +1,21 @@
 using System;
 using System.IO;
 using System.Linq;
-using LitJson;
 using UnityEngine;
 using Xunit;
 
 public class PlayJobsTests : GameTest
 {
 	// Saves a tiny balance (version 9.0) whose level 1 plays on that map; settings are pairs, "Lives" goes to level 1.
-	static void tinyBalance(GameMode mode, string map, params string[] settings)
+	static void tinyBalance(GameMode mode, string map, params string[] settings) => SaveBalance(mode, data =>
 	{
-		var file = mode == GameMode.A ? "pathman.json" : "pathman_classic.json";
-		var data = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", file)));
-		data["Version"] = "9.0";
 		data["Levels"][0]["StrMap"] = map;
 		for (int i = 0; i < settings.Length; i += 2)
 			if (settings[i] == "Lives")
 				data["Levels"][0]["Lives"] = int.Parse(settings[i + 1]);
 			else
 				data[settings[i]] = settings[i + 1];
-		File.WriteAllText(Path.Combine(Application.persistentDataPath, file), data.ToJson());
-	}
+	});
 
 	void play(GameMode mode, Action before = null)
 	{

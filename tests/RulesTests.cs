@@ -21,9 +21,6 @@ public class RulesTests : GameTest
 	// Mode B: pathman at (2,1), tunnel row y=1 (ends x=0, x=6), a way up only at (3,2).
 	const string MapB = "0000000;0001000;0111110;=14111=;0000000";
 
-	static string Resource(GameMode mode) =>
-		File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", mode == GameMode.A ? "pathman.json" : "pathman_classic.json"));
-
 	static string WithVersion(string version)
 	{
 		var json = JsonMapper.ToObject(Resource(GameMode.A));
@@ -31,15 +28,11 @@ public class RulesTests : GameTest
 		return json.ToJson();
 	}
 
-	static void SaveBalance(GameMode mode, string levels, Action<JsonData> edit = null)
+	static void SaveBalance(GameMode mode, string levels, Action<JsonData> edit = null) => SaveBalance(mode, json =>
 	{
-		PlayerData.Mode = mode;
-		var json = JsonMapper.ToObject(Resource(mode));
-		json["Version"] = "9.0";
 		json["Levels"] = JsonMapper.ToObject(levels);
 		edit?.Invoke(json);
-		File.WriteAllText(Balance.PathToBalance, json.ToJson());
-	}
+	});
 
 	void StartWithMap(GameMode mode, string map, string scene)
 	{
