@@ -23,7 +23,7 @@ public class ADSManager : MultiSceneSingletonGameObject<ADSManager>
         Action_IsPayer += onPayer;
 
         requestInterstitial();
-        rewardedVideo = gameObject.AddComponent<CustomRewardedVideo>();
+        rewardedVideo = GetComponent<CustomRewardedVideo>();
     }
 
     public void ShowRewardedVideo()

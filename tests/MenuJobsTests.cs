@@ -283,6 +283,7 @@ public class MenuJobsTests : GameTest
 		Do("click Shop", "wait 1", "click Close", "click Level 1", "click Play", "wait 1", "click Menu", "wait 1", "quit");
 		foreach (var e in new[] { "Start Game 1", "Shop Click  0", "Shop Open 5 0", "LevelInfo 1 opened", "StartLevel 1 1", "Menu Click 1", "End Game 1" })
 			Assert.True(Logged("[analytics] event " + e), e);
+		Assert.Equal("[analytics] session stop", World.Lines.Last(l => l.StartsWith("[analytics]")));
 	}
 
 	[Fact]

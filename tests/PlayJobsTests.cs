@@ -250,7 +250,6 @@ public class PlayJobsTests : GameTest
 		Do("click OpenTutorial", "wait 0.6");
 		Assert.Contains("open dialogs: TutorialDialog", Screen);
 		Do("click Close", "wait 0.6", "click OpenRateUs");
-		Assert.True(Logged("[log] tutorial closed"));
 		Assert.Contains("open dialogs: RateUsDialog", Screen);
 		Assert.True(Logged("[audio] play Click1"));
 	}

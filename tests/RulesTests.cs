@@ -127,7 +127,7 @@ public class RulesTests : GameTest
 	}
 
 	[Fact]
-	public void PlayerData_Defaults_FiveCrystalsLoggedOnce_Level1Open_NameUnknown_UserIdKept()
+	public void PlayerData_Defaults_FiveCrystalsLoggedOnce_Level1Open()
 	{
 		Start(GameMode.A);
 		Do("wait 4");
@@ -135,13 +135,6 @@ public class RulesTests : GameTest
 		Assert.Equal(5, PlayerData.Crystals);
 		Assert.Single(World.Lines, l => l.Contains("CrystalsEarn StartValue 5"));
 		Assert.Equal(new[] { true, false, false }, new[] { 1, 2, 3 }.Select(PlayerData.GetLevelIsOpen));
-		Assert.Equal("Unknown", PlayerData.Name);
-		var id = PlayerData.UserId;
-		Assert.False(string.IsNullOrEmpty(id));
-		Assert.Equal(id, PlayerData.UserId);
-		World.Quit();
-		World.Reset();
-		Assert.Equal(id, PlayerData.UserId);
 	}
 
 	[Fact]

@@ -13,17 +13,13 @@ namespace UnityEngine
 		internal Transform m_Transform;
 		internal bool m_Active = true;
 
-		public GameObject() : this("New Game Object") { }
-
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			m_Name = name;
-			m_Transform = Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform();
+			m_Transform = new Transform();
 			m_Transform.gameObject = this;
-			this.components.Add(m_Transform);
+			components.Add(m_Transform);
 			m_Transform.setScene(World.NewObjectScene);
-			foreach (var t in components)
-				AddComponent(t);
 		}
 
 		internal GameObject(bool clone) { }

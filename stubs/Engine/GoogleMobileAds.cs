@@ -1,4 +1,5 @@
-// Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api): ads load at once and print what they show.
+// Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api): ads load at once and print what they show;
+// a load without an ad unit id fails, and nothing is shown.
 using System;
 using UnityEngine;
 
@@ -18,23 +19,36 @@ namespace GoogleMobileAds.Api
 
     public static class MobileAds
     {
-        public static void Initialize(string appId) => World.Output("[ads] initialized");
+        public static void Initialize(string appId) => World.Output("[ads] initialized " + appId);
+
+        internal static bool Load(string kind, string adUnitId)
+        {
+            World.Output(string.IsNullOrEmpty(adUnitId) ? "[ads] " + kind + " failed to load: no ad unit id" : "[ads] " + kind + " loaded " + adUnitId);
+            return !string.IsNullOrEmpty(adUnitId);
+        }
     }
 
     public class BannerView
     {
-        public BannerView(string adUnitId) { }
-        public void LoadAd(AdRequest request) => World.Output("[ads] banner loaded");
-        public void Show() => World.Output("[ads] banner shown");
+        private readonly string adUnitId;
+        private bool loaded;
+        public BannerView(string adUnitId) => this.adUnitId = adUnitId;
+        public void LoadAd(AdRequest request) => loaded = MobileAds.Load("banner", adUnitId);
+        public void Show()
+        {
+            if (loaded)
+                World.Output("[ads] banner shown");
+        }
         public void Hide() => World.Output("[ads] banner hidden");
         public void Destroy() => World.Output("[ads] banner destroyed");
     }
 
     public class InterstitialAd
     {
+        private readonly string adUnitId;
         private bool loaded;
-        public InterstitialAd(string adUnitId) { }
-        public void LoadAd(AdRequest request) => loaded = true;
+        public InterstitialAd(string adUnitId) => this.adUnitId = adUnitId;
+        public void LoadAd(AdRequest request) => loaded = MobileAds.Load("interstitial", adUnitId);
         public bool IsLoaded() => loaded;
         public void Show()
         {
@@ -45,11 +59,12 @@ namespace GoogleMobileAds.Api
 
     public class RewardedAd
     {
+        private readonly string adUnitId;
         private bool loaded;
         public event EventHandler OnUserEarnedReward;
         public event EventHandler OnAdClosed;
-        public RewardedAd(string adUnitId) { }
-        public void LoadAd(AdRequest request) => loaded = true;
+        public RewardedAd(string adUnitId) => this.adUnitId = adUnitId;
+        public void LoadAd(AdRequest request) => loaded = MobileAds.Load("rewarded video", adUnitId);
         public bool IsLoaded() => loaded;
         public void Show()
         {

@@ -44,13 +44,8 @@ namespace UnityEngine.Purchasing
 	{
 		public string id { get; }
 		public string storeSpecificId => id;
-		public ProductType type { get; }
 
-		public ProductDefinition(string id, ProductType type)
-		{
-			this.id = id;
-			this.type = type;
-		}
+		public ProductDefinition(string id) => this.id = id;
 	}
 
 	public class ProductMetadata
@@ -69,7 +64,7 @@ namespace UnityEngine.Purchasing
 		// Public so that a test can build one for IAPManager.ProcessPurchase.
 		public Product(string id, ProductType type, decimal price)
 		{
-			definition = new ProductDefinition(id, type);
+			definition = new ProductDefinition(id);
 			metadata = new ProductMetadata(price);
 		}
 	}

@@ -122,6 +122,7 @@ namespace UnityEngine
 				foreach (var c in go.components.ToArray())
 					if (c is Behaviour b && b.awoken && isLive(b))
 						Send(b, "OnApplicationQuit");
+			clear(go => go.scene != null);
 			PlayerPrefs.Save();
 		}
 
