@@ -292,7 +292,7 @@ public class MenuJobsTests : GameTest
 		menu();
 		Assert.True(Logged("[store] initialized pack_small=$0.99 pack_medium=$1.99 pack_large=$4.99"));
 		Assert.True(IAPManager.Instance.IsInitialized());
-		IAPManager.Instance.ProcessPurchase(new PurchaseEventArgs(new Product("pack_large", ProductType.NonConsumable, 4.99m)));
+		IAPManager.Instance.ProcessPurchase(new PurchaseEventArgs(new Product("pack_large", 4.99m)));
 		Assert.Equal(155, PlayerData.Crystals);
 		Assert.True(PlayerData.IsPaid);
 		Assert.Contains("Crystals: 155", Screen);

@@ -62,7 +62,7 @@ namespace UnityEngine.Purchasing
 		public ProductMetadata metadata { get; }
 
 		// Public so that a test can build one for IAPManager.ProcessPurchase.
-		public Product(string id, ProductType type, decimal price)
+		public Product(string id, decimal price)
 		{
 			definition = new ProductDefinition(id);
 			metadata = new ProductMetadata(price);
@@ -103,7 +103,7 @@ namespace UnityEngine.Purchasing
 		// The stand-in's prices, in the order the products are added (the last one for any further product).
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			products.Add(new Product(id, type, prices[Math.Min(products.Count, prices.Length - 1)]));
+			products.Add(new Product(id, prices[Math.Min(products.Count, prices.Length - 1)]));
 			return this;
 		}
 	}
