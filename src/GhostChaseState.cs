@@ -15,7 +15,7 @@ public class GhostChaseState: State<Ghost, GhostState>
 
     public override void Enter()
     {
-        speed = speed * parent.ChaseSpeedFactor;
+        speed = parent.Speed * parent.ChaseSpeedFactor;
         speed = Mathf.Clamp(speed, 0, parent.MaxSpeed);
         parent.SetSpeed(speed);
 

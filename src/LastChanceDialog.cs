@@ -58,7 +58,8 @@ public class LastChanceDialog : JumpingDialog
     ActionController.LastChance.Invoke(levelNumber, false);
     ADSManager.Action_VideoIsRewarded -= getLife;
     ADSManager.Action_VideoIsClosed -= notGetLife;
-    CloseDialog();
+    base.CloseDialog();
+    GameController.Instance.GameOver();
   }
 
   protected override void OnDestroy()

@@ -134,15 +134,15 @@ public class PlayerData
 	{
 		get
 		{
-			if (!DataStore.Instance.ContainsKey("DailyRewardDate"))
+			if (!DataStore.Instance.ContainsKey("DailyRewardDate") || DataStore.Instance.GetString("DailyRewardDate") == "")
 			{
 				return null;
 			}
-			return System.DateTime.Parse(DataStore.Instance.GetString("DailyRewardDate"));
+			return System.DateTime.Parse(DataStore.Instance.GetString("DailyRewardDate"), System.Globalization.CultureInfo.InvariantCulture);
 		}
 		set
 		{
-			DataStore.Instance.SetString("DailyRewardDate", value.ToString());
+			DataStore.Instance.SetString("DailyRewardDate", value?.ToString(System.Globalization.CultureInfo.InvariantCulture) ?? "");
 		}
 	}
 

@@ -62,6 +62,7 @@ public class RewardDialog : JumpingDialog
 
   public void Collect()
   {
+    m_Collect.SetActive(false);
     PlayerData.Crystals += rewards[rewardIndex];
     ActionController.CrystalsChanged.Invoke(PlayerData.Crystals, rewards[rewardIndex], isDaily ? "DailyReward" : "LevelReward");
     PopUpText.Instance.Show("+" + rewards[rewardIndex], 150, 2, true);
@@ -76,6 +77,7 @@ public class RewardDialog : JumpingDialog
   private void spin()
   {
     int angle = -45;
+    m_Push.SetActive(false);
     rewardIndex = UnityEngine.Random.Range(0, rewards.Length);
     Sequence mainSeq = DOTween.Sequence();
 

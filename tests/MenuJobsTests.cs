@@ -195,12 +195,15 @@ public class MenuJobsTests : GameTest
 		Assert.Contains("Title: Daily reward", s);
 		Assert.Contains("Sector8: 4", s);
 		Assert.DoesNotContain("[Collect]", s);
-		Do("click Push", "wait 40");
+		Do("click Push", "wait 1", "click Push", "wait 40");
 		Assert.DoesNotContain("[Push]", Screen);
 		int before = PlayerData.Crystals;
-		Do("click Collect", "wait 3");
+		Do("click Collect", "click Collect", "wait 3");
 		int gained = PlayerData.Crystals - before;
-		Assert.Contains(gained, Balance.FortuneWheelDailyRewards);
+		// The wheel starts at -75 degrees and turns 45 a sector: it stops on the sector paid, once.
+		var wheel = World.Objects.First(g => g.name == "FortuneWheel" && g.GetComponent<UnityEngine.UI.Button>() == null);
+		int sector = (int)Math.Round(((-75 - wheel.transform.eulerAngles.z) % 360 + 360) % 360 / 45) % 8;
+		Assert.Equal(Balance.FortuneWheelDailyRewards[sector], gained);
 		Assert.True(Logged($"[analytics] event CrystalsEarn DailyReward {gained} 0"));
 		Assert.Contains("open dialogs: \n", Screen);
 		Assert.Contains($"Crystals: {PlayerData.Crystals}", Screen);

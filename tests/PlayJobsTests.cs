@@ -221,6 +221,8 @@ public class PlayJobsTests : GameTest
 		Assert.Contains("Edit int: 2", Screen);
 		Assert.Contains("Choose value 2", Screen);
 		Assert.Contains("Edit string: hi", Screen);
+		Do("click Close", "click Open");
+		Assert.Contains("Edit int: 0", Screen);
 	}
 
 	[Fact]
@@ -249,9 +251,12 @@ public class PlayJobsTests : GameTest
 		Assert.True(forward.z > 0.2f && forward.x == 0 && left.z > forward.z && left.x < -0.5f && right.x > left.x + 0.5f);
 		Do("click OpenTutorial", "wait 0.6");
 		Assert.Contains("open dialogs: TutorialDialog", Screen);
+		Do("click Close", "wait 0.6", "click OpenTutorial", "wait 0.6");
+		Assert.Contains("open dialogs: TutorialDialog", Screen);
 		Do("click Close", "wait 0.6", "click OpenRateUs");
 		Assert.Contains("open dialogs: RateUsDialog", Screen);
-		Assert.True(Logged("[audio] play Click1"));
+		CORE.Examples.ActionController.LevelDone(1);
+		Assert.True(Logged("[audio] play Click1") && Logged("[audio] play Win1"));
 	}
 
 	[Fact]

@@ -186,7 +186,7 @@ public class RulesTests : GameTest
 	}
 
 	[Fact]
-	public void AStar_FindsShortestPathWithEnds_NoPathGivesEmpty_AndAChasingGhostWithoutAWayScatters()
+	public void AStar_FindsShortestPathWithEnds_NoPathGivesEmpty_AndAChasingGhostWithoutAWayScatters_ChaseSpeedDoesNotCompound()
 	{
 		var mask = new int[5, 5];
 		foreach (var y in new[] { 0, 2, 3 })
@@ -208,6 +208,14 @@ public class RulesTests : GameTest
 		var ghost = Object.FindObjectOfType<Ghost>();
 		ghost.ChangeState(GhostState.Chase);
 		Assert.Equal(GhostState.Scatter, ghost.State);
+		// Chasing a second time runs at speed times factor again, not at the first chase's speed times factor.
+		ghost.Init(new GhostInfo(At(1, 5), 3, 3.6f, 60, 60, 60, 1.1f, 2, 0.5f, 1));
+		var speed = typeof(Moving).GetField("speed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		ghost.ChangeState(GhostState.Chase);
+		ghost.ChangeState(GhostState.Scatter);
+		ghost.ChangeState(GhostState.Chase);
+		Assert.Equal(GhostState.Chase, ghost.State);
+		Assert.Equal(3.3f, (float)speed.GetValue(ghost.GetComponent<Moving>()), 3);
 	}
 
 	[Fact]
@@ -320,6 +328,15 @@ public class RulesTests : GameTest
 		TimeEventController.Instance.CheckDailyReward(answers.Add);
 		Assert.Equal(new[] { true, false, false, true, false }, answers);
 		Assert.Equal(DateTime.Now.Date, PlayerData.DailyRewardDate.Value);
+		// Saved under one locale, read under another.
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		PlayerData.DailyRewardDate = new DateTime(2026, 12, 3);
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+		try { Assert.Equal(new DateTime(2026, 12, 3), PlayerData.DailyRewardDate.Value); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		PlayerData.DailyRewardDate = null;
+		Assert.Null(PlayerData.DailyRewardDate);
 	}
 
 	[Fact]

@@ -71,7 +71,7 @@ namespace CORE.Examples
 
 		private void OnLevelDone(int levelNumber)
 		{
-			PlaySound("Win");
+			PlaySound("Win1");
 		}
 
 		private void OnLevelLose(int levelNumber)

@@ -144,7 +144,7 @@ namespace CORE.Examples
 
 		public void Close()
 		{
-			gameObject.SetActive(false);
+			m_DebugScreen.SetActive(false);
 		}
 
 		public void ResetData()

@@ -27,9 +27,10 @@ namespace CORE.Examples
 			}
 		}
 
-		private void OnDisable()
+		protected override void OnDestroy()
 		{
 			ActionController.OpenTutorialDialog -= OnOpenTutorialDialog;
+			base.OnDestroy();
 		}
 
 		public void Close()
