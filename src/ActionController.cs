@@ -42,7 +42,7 @@ public static class ActionController
     public static Action<Pathman, Ghost> PathmanMetGhost = (pathman, ghost) => { };
     public static Action<Pathman> PathmanMetPathman = (pathman) => { };
 
-    public static Action<Arrow> ArrowTap = (pathman) => { };
+    public static Action<Arrow> ArrowTap = (arrow) => { };
     public static Action<bool> BlockArrows = (block) => { };
 
     public static Action MenuClick = () => { };

@@ -138,7 +138,7 @@ public static class Balance
 
     private static string GetJsonString(bool fromResources = false)
     {
-        var jsonStr = string.Empty;
+        string jsonStr;
         if (File.Exists(PathToBalance) && !fromResources)
             jsonStr = File.ReadAllText(PathToBalance, Encoding.UTF8);
         else
@@ -171,7 +171,7 @@ public static class Balance
         return level;
     }
 
-    public static int GetBonuse(int type)
+    public static int GetBonus(int type)
     {
         if (type > Bonuses.Length) return 0;
         return Bonuses[type - 1];
@@ -255,22 +255,22 @@ public class Stage
                 StrMap = StrMap.Replace("\n", string.Empty);
                 StrMap = StrMap.Replace("\r", string.Empty);
 
-                var strs = StrMap.Split(';').ToList();
+                var rows = StrMap.Split(';').ToList();
 
-                var xCount = strs.Max(t => t.Length);
-                var yCount = strs.Count;
+                var xCount = rows.Max(t => t.Length);
+                var yCount = rows.Count;
 
                 var newMap = new int[xCount, yCount];
                 for (var i = 0; i < yCount; i++)
                 for (var j = 0; j < xCount; j++)
-                    if (j < strs[i].Length && strs[i][j] == '=')
+                    if (j < rows[i].Length && rows[i][j] == '=')
                         newMap[j, yCount - 1 - i] = 9;
                     else
                         newMap[j, yCount - 1 - i] = -1;
                 for (var i = 0; i < yCount; i++)
-                for (var j = 0; j < strs[i].Length; j++)
-                    if (int.TryParse(strs[i][j].ToString(), out var num))
-                        newMap[j, yCount - 1 - i] = num;
+                for (var j = 0; j < rows[i].Length; j++)
+                    if (int.TryParse(rows[i][j].ToString(), out var cellValue))
+                        newMap[j, yCount - 1 - i] = cellValue;
 
                 return newMap;
             }

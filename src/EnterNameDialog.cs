@@ -37,7 +37,7 @@ public class EnterNameDialog : JumpingDialog
       ActionController.OpenRecordsDialog.Invoke(levelNumber);
     }
   }
-  public void OnNameValueChange() => m_OK.enabled = !string.IsNullOrEmpty(m_NameInputField.text) ? true : false;
+  public void OnNameValueChange() => m_OK.enabled = !string.IsNullOrEmpty(m_NameInputField.text);
 
   protected override void OnDestroy()
   {

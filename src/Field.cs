@@ -64,19 +64,19 @@ public class Field : MonoBehaviour
 	public void SetCamera(int minSize)
 	{
 		var wallSize = m_Walls.localBounds.size;
-		m_CameraController.CalculateForField(m_Walls.transform.position, (Vector2)wallSize, new Vector2(0f, 0f), new Vector2(0.05f, 0.05f), minSize);
+		m_CameraController.CalculateForField(m_Walls.transform.position, wallSize, new Vector2(0f, 0f), new Vector2(0.05f, 0.05f), minSize);
 	}
 
 	private void createWall(int x, int y, TerrainTile wallTile)
 	{
-		var up = new Vector3Int(x * 2, y * 2, 0);
-		var rt = new Vector3Int(x * 2 + 1, y * 2, 0);
-		var lf = new Vector3Int(x * 2, y * 2 + 1, 0);
-		var dw = new Vector3Int(x * 2 + 1, y * 2 + 1, 0);
-		m_Walls.SetTile(up, wallTile);
-		m_Walls.SetTile(rt, wallTile);
-		m_Walls.SetTile(lf, wallTile);
-		m_Walls.SetTile(dw, wallTile);
+		var bottomLeft = new Vector3Int(x * 2, y * 2, 0);
+		var bottomRight = new Vector3Int(x * 2 + 1, y * 2, 0);
+		var topLeft = new Vector3Int(x * 2, y * 2 + 1, 0);
+		var topRight = new Vector3Int(x * 2 + 1, y * 2 + 1, 0);
+		m_Walls.SetTile(bottomLeft, wallTile);
+		m_Walls.SetTile(bottomRight, wallTile);
+		m_Walls.SetTile(topLeft, wallTile);
+		m_Walls.SetTile(topRight, wallTile);
 	}
 
 	public Vector3 GetPosition(Vector3Int location)

@@ -141,15 +141,15 @@ public abstract class GameController : CORE.SingletonGameObject<GameController>
 
     protected Arrow createArrow(Vector3Int location)
     {
-        var s = m_Field.GetDirections(location);
-        var arrow = ArrowSpawner.Instance.Get(new ArrowInfo(m_Camera, location, s));
+        var directions = m_Field.GetDirections(location);
+        var arrow = ArrowSpawner.Instance.Get(new ArrowInfo(m_Camera, location, directions));
         arrow.transform.parent = m_Arrows;
         arrow.transform.position = GetPosition(location);
 
         return arrow;
     }
 
-    protected Point cretePoint(bool isBig, Vector3Int location)
+    protected Point createPoint(bool isBig, Vector3Int location)
     {
         var point = PointSpawner.Instance.Get(new PointInfo(isBig, location));
         point.transform.parent = m_Points;
@@ -158,7 +158,7 @@ public abstract class GameController : CORE.SingletonGameObject<GameController>
         return point;
     }
 
-    protected Pathman cretePathman(Vector3Int location)
+    protected Pathman createPathman(Vector3Int location)
     {
         var pathman = PathmanSpawner.Instance.Get(new PathmanInfo(location, Stage.PathmanSpeed));
         pathman.transform.parent = m_Characters;
@@ -167,7 +167,7 @@ public abstract class GameController : CORE.SingletonGameObject<GameController>
         return pathman;
     }
 
-    protected Ghost creteGhost(int type, Vector3Int location)
+    protected Ghost createGhost(int type, Vector3Int location)
     {
         var ghost = GhostSpawner.Instance.Get(type, new GhostInfo(location, Stage.GhostsSpeed[type - 1], Balance.GhostsMaxSpeed[type - 1],
             Random.Range(Balance.GhostSleepTimeFrom, Balance.GhostSleepTimeTo),
@@ -290,13 +290,13 @@ public abstract class GameController : CORE.SingletonGameObject<GameController>
             }
         }
 
-        var s = m_Field.GetDirections(location);
-        if (s.Count > 1)
+        var directions = m_Field.GetDirections(location);
+        if (directions.Count > 1)
         {
-            s.Remove(new Vector3Int(-direction.x, -direction.y, 0));
+            directions.Remove(new Vector3Int(-direction.x, -direction.y, 0));
         }
 
-        return location + s.GetRandomOrDefault();
+        return location + directions.GetRandomOrDefault();
     }
 
     public abstract Vector3Int GetNextPathmanLocation(Vector3Int location, Vector3Int direction);
@@ -480,14 +480,14 @@ public abstract class GameController : CORE.SingletonGameObject<GameController>
 
     protected void levelDone()
     {
-        var levelDone = PlayerData.GetLevelDone(Level.Number);
+        var wasDoneBefore = PlayerData.GetLevelDone(Level.Number);
         PlayerData.SetLevelDone(Level.Number);
         PlayerData.DoneLevelsCount++;
 
         ActionController.LevelEnded(Level, Stage, true);
         this.InvokeRealtime(() =>
         {
-            if (levelDone)
+            if (wasDoneBefore)
             {
                 ActionController.OpenWinDialog(Level.Number, score);
             }

@@ -52,10 +52,10 @@ public class GhostChaseState: State<Ghost, GhostState>
 
     private void moveNext()
     {
-        var pathParams = Ghost.GetToPathmanWay(parent.Location);
-        if (pathParams.Count > 1)
+        var way = Ghost.GetToPathmanWay(parent.Location);
+        if (way.Count > 1)
         {
-            var newLocation = pathParams[1];
+            var newLocation = way[1];
 
             parent.MoveTo(newLocation, moveNext);
         }

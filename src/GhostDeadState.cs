@@ -37,8 +37,6 @@ public class GhostDeadState: State<Ghost, GhostState>
     {
         parent.SpriteRenderer.sprite = parent.SplashSprite;
 
-        var deathTime = parent.DeathTime != -1 ? parent.DeathTime : 1;
-
         transform.localScale = new Vector3(1, 1, 1);
         deathAnimation = DOTween.Sequence();
         deathAnimation.Append(DOTween.To(() => transform.localScale, x => transform.localScale = x,Vector3.one * 0.7f, 0.5f));

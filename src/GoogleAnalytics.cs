@@ -202,7 +202,7 @@ public class GoogleAnalytics : MultiSceneSingletonGameObject<GoogleAnalytics>
 
     private void onAfterPurchasing(string item, double price, int count)
     {
-        Analytics.LogTransaction(item, PlayerData.Mode == GameMode.B ? $"StoreBuy2" : $"StoreBuy", price, 0, 0);
-        Analytics.LogEvent(PlayerData.Mode == GameMode.B ? $"StoreBuy2" : $"StoreBuy", item, count.ToString(), 0);
+        Analytics.LogTransaction(item, PlayerData.Mode == GameMode.B ? "StoreBuy2" : "StoreBuy", price, 0, 0);
+        Analytics.LogEvent(PlayerData.Mode == GameMode.B ? "StoreBuy2" : "StoreBuy", item, count.ToString(), 0);
     }
 }

@@ -62,15 +62,15 @@ public class MenuScreen : MonoBehaviour
         {
             if (PlayerData.GetLevelIsOpen(level.Number))
             {
-                var gameObject = Instantiate(m_OpenedLevelButton.gameObject, m_Levels);
-                var button = gameObject.GetComponent<OpenedLevelButton>();
+                var buttonObject = Instantiate(m_OpenedLevelButton.gameObject, m_Levels);
+                var button = buttonObject.GetComponent<OpenedLevelButton>();
                 // Sprites are indexed by level number minus one, so level 1 takes sprite 0.
                 button.Create(level, m_Sprites.GetSprite(level.Number - 1));
             }
             else
             {
-                var gameObject = Instantiate(m_ClosedLevelButton.gameObject, m_Levels);
-                var button = gameObject.GetComponent<ClosedLevelButton>();
+                var buttonObject = Instantiate(m_ClosedLevelButton.gameObject, m_Levels);
+                var button = buttonObject.GetComponent<ClosedLevelButton>();
                 // Locked levels also get their price, unlike opened buttons.
                 button.Create(level, level.Price, m_Sprites.GetSprite(level.Number - 1));
             }
@@ -109,8 +109,7 @@ public class MenuScreen : MonoBehaviour
 
     public void ChangeSound()
     {
-        bool isMusicOn = PlayerData.IsMusicOn;
-        isMusicOn = !isMusicOn;
+        bool isMusicOn = !PlayerData.IsMusicOn;
 
         // The flipped state is broadcast first, then stored, and the icon is swapped to match.
         ActionController.ChangeSoundsState(isMusicOn);

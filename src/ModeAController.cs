@@ -66,13 +66,13 @@ public class ModeAController : GameController
                     case 1:
                         if (needCreatePoints)
                         {
-                            points.Add(cretePoint(false, location));
+                            points.Add(createPoint(false, location));
                         }
                         break;
                     case 2:
                         if (needCreatePoints)
                         {
-                            points.Add(cretePoint(true, location));
+                            points.Add(createPoint(true, location));
                         }
                         break;
                     case 3:
@@ -84,7 +84,7 @@ public class ModeAController : GameController
                     case 4:
                         if (pathmans.Count < lives)
                         {
-                            pathmans.Add(cretePathman(location));
+                            pathmans.Add(createPathman(location));
                         }
                         break;
                     case 9:
@@ -94,7 +94,7 @@ public class ModeAController : GameController
 
                 if (map[x, y] > 4 && map[x, y] < 9)
                 {
-                    ghosts.Add(creteGhost(map[x, y] - 4, location));
+                    ghosts.Add(createGhost(map[x, y] - 4, location));
                 }
             }
         }

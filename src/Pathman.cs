@@ -68,7 +68,7 @@ public class Pathman : MonoBehaviour
             Direction = targetLocation - Location;
             if (changeUp)
             {
-                transform.up = (Vector3)Direction;
+                transform.up = Direction;
             }
         }
 

@@ -169,10 +169,10 @@ public class PlayScreen : MonoBehaviour
         if(bonus.Type > 20)
             return;
 
-        var billetGameObject = Instantiate(m_Bonus, m_HorizontalLayoutGroup.transform);
-        billetGameObject.GetComponent<Image>().sprite = bonus.GetComponent<SpriteRenderer>().sprite;
+        var bonusIcon = Instantiate(m_Bonus, m_HorizontalLayoutGroup.transform);
+        bonusIcon.GetComponent<Image>().sprite = bonus.GetComponent<SpriteRenderer>().sprite;
             
-        bonuses.Enqueue(billetGameObject);
+        bonuses.Enqueue(bonusIcon);
         if(bonuses.Count > 10)
             Destroy(bonuses.Dequeue());
 

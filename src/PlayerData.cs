@@ -71,12 +71,12 @@ public class PlayerData
 		{
 			if (!DataStore.Instance.ContainsKey("UserId"))
 			{
-				string text = UnityEngine.SystemInfo.deviceUniqueIdentifier;
-				if (string.IsNullOrEmpty(text))
+				string userId = UnityEngine.SystemInfo.deviceUniqueIdentifier;
+				if (string.IsNullOrEmpty(userId))
 				{
-					text = System.Guid.NewGuid().ToString();
+					userId = System.Guid.NewGuid().ToString();
 				}
-				DataStore.Instance.SetString("UserId", text);
+				DataStore.Instance.SetString("UserId", userId);
 			}
 			return DataStore.Instance.GetString("UserId");
 		}
@@ -212,10 +212,10 @@ public class PlayerData
 		{
 			if (!DataStore.Instance.ContainsKey("Crystals"))
 			{
-				int num = 5;
-				DataStore.Instance.SetInt("Crystals", num);
-				ActionController.CrystalsChanged(num, num, "StartValue");
-				return num;
+				int startCrystals = 5;
+				DataStore.Instance.SetInt("Crystals", startCrystals);
+				ActionController.CrystalsChanged(startCrystals, startCrystals, "StartValue");
+				return startCrystals;
 			}
 			return DataStore.Instance.GetInt("Crystals");
 		}
@@ -243,7 +243,7 @@ public class PlayerData
 	{
 		if (!DataStore.Instance.ContainsKey("OpenL" + number))
 		{
-			DataStore.Instance.SetBool("OpenL" + number, number == 1 ? true : false);
+			DataStore.Instance.SetBool("OpenL" + number, number == 1);
 		}
 		return DataStore.Instance.GetBool("OpenL" + number);
 	}

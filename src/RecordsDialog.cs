@@ -60,7 +60,7 @@ public class RecordsDialog : JumpingDialog
                                  Position = (string)r.Element("position"),
                                  Recordvalue = (string)r.Element("recordvalue"),
                                  Username = (string)r.Element("username"),
-                                 IsMine = Convert.ToBoolean((string)r.Element("username").Attribute("selected").Value)
+                                 IsMine = Convert.ToBoolean(r.Element("username").Attribute("selected").Value)
                                }).ToList();
       ShowTable(items);
     }

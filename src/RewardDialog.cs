@@ -81,42 +81,42 @@ public class RewardDialog : JumpingDialog
     rewardIndex = UnityEngine.Random.Range(0, rewards.Length);
     Sequence mainSeq = DOTween.Sequence();
 
-    int rewardsLength = rewards.Length + rewardIndex;
-    for (int i = 0; i < rewardsLength; i++)
+    int tickCount = rewards.Length + rewardIndex;
+    for (int i = 0; i < tickCount; i++)
     {
-      float modifier = 0.22f + m_AnimationCurve.Evaluate(i / (float)rewardsLength) * 2f;
-      Sequence s = DOTween.Sequence();
+      float modifier = 0.22f + m_AnimationCurve.Evaluate(i / (float)tickCount) * 2f;
+      Sequence tongueSequence = DOTween.Sequence();
 
-      _ = s.AppendCallback(() => CORE.SingletonGameObject<AudioController>.Instance.PlaySound("Click2"));
+      tongueSequence.AppendCallback(() => AudioController.Instance.PlaySound("Click2"));
 
-      _ = s.Append(DOTween.To(
+      tongueSequence.Append(DOTween.To(
             () => m_Tongue.transform.eulerAngles,
             x => m_Tongue.transform.eulerAngles = x,
             new Vector3(0f, 0f, 50f),
             0.6f * modifier)
         .SetEase(Ease.InOutQuint));
 
-      _ = s.Append(DOTween.To(
+      tongueSequence.Append(DOTween.To(
             () => m_Tongue.transform.eulerAngles,
             x => m_Tongue.transform.eulerAngles = x,
             new Vector3(0f, 0f, 0f),
             0.3f * modifier)
         .SetEase(Ease.Linear));
 
-      Sequence s2 = DOTween.Sequence();
+      Sequence wheelSequence = DOTween.Sequence();
 
-      _ = s2.Append(DOTween.To(
+      wheelSequence.Append(DOTween.To(
             () => m_FortuneWheel.transform.eulerAngles,
             x => m_FortuneWheel.transform.eulerAngles = x,
             new Vector3(0f, 0f, angle), modifier)
         .SetRelative(true)
         .SetEase(Ease.Linear));
 
-      _ = mainSeq.Append(s);
-      _ = mainSeq.Join(s2);
+      mainSeq.Append(tongueSequence);
+      mainSeq.Join(wheelSequence);
     }
 
-    _ = mainSeq.OnComplete(() =>
+    mainSeq.OnComplete(() =>
     {
       m_Push.SetActive(false);
       m_Collect.SetActive(true);

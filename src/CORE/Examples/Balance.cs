@@ -79,18 +79,18 @@ namespace CORE.Examples
 
 		private static string GetJsonString(bool fromResources = false)
 		{
-			string str = string.Empty;
+			string json;
 
 			if (File.Exists(PathToBalance) && !fromResources)
 			{
-				str = File.ReadAllText(PathToBalance, Encoding.UTF8);
+				json = File.ReadAllText(PathToBalance, Encoding.UTF8);
 			}
 			else
 			{
-				str = Resources.Load<TextAsset>("balance").text;
+				json = Resources.Load<TextAsset>("balance").text;
 			}
 
-			return str;
+			return json;
 		}
 
 

@@ -58,7 +58,7 @@ namespace CORE.Examples
 			var choice = new string[] { "1", "2", "3" };
 			var choiceIndex = 0;
 			
-			var panel1 = new Panel()
+			return new Panel()
 			{
 				Name = "Panel1",
 				EditIntValueRows = new() { new EditValueRow<int>()
@@ -131,15 +131,11 @@ namespace CORE.Examples
 				},
 				Delimiters = new() { 2, 4 }
 			};
-
-			return panel1;
 		}
 
 		private Panel createPanel2()
 		{
-			var panel2 = new Panel() { Name = "Panel2", EditFloatValueRows = new(), EditIntValueRows = new(), EditStringValueRows = new(), ChooseValueRows = new(), ButtonsRows = new(), Delimiters = new() };
-			
-			return panel2;
+			return new Panel() { Name = "Panel2", EditFloatValueRows = new(), EditIntValueRows = new(), EditStringValueRows = new(), ChooseValueRows = new(), ButtonsRows = new(), Delimiters = new() };
 		}
 
 		public void Close()

@@ -31,10 +31,10 @@ namespace CORE.UI
         /// </summary>
         /// <param name="text"> Text of pop-info </param>
         /// <param name="textSize"> Font size of pop-info </param>
-        /// <param name="_position"> Position </param>
+        /// <param name="position"> Position </param>
         /// <param name="typeIndex"> Type of pop-up text, corresponds to index in type list </param>
         /// <param name="needHide"> Defines whether info will be hidden after a while </param>
-        public virtual void Show(string text, int textSize, Vector2 _position, int typeIndex = 0, bool needHide = true)
+        public virtual void Show(string text, int textSize, Vector2 position, int typeIndex = 0, bool needHide = true)
         {
             // An index at or past the end of the list shows nothing at all.
             if (m_PopUpTextItems.Count <= typeIndex)
@@ -44,7 +44,7 @@ namespace CORE.UI
             newTextGO.SetActive(true);
             // Only x and y come from the caller; z is kept from this object so the clone stays in
             // its plane.
-            newTextGO.transform.position = new Vector3(_position.x, _position.y, transform.position.z);
+            newTextGO.transform.position = new Vector3(position.x, position.y, transform.position.z);
             // Each template must carry a PopUpTextItem. withinScreen keeps its default of false
             // here, so the clone is never shifted inside its parent's bounds on this path.
             newTextGO.GetComponent<PopUpTextItem>().Show(text, textSize, needHide);

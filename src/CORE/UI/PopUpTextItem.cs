@@ -70,27 +70,26 @@ namespace CORE.UI
         protected void shift(float yOffset)
         {
             m_RectTransform.SetY(m_RectTransform.position.y + yOffset * m_RectTransform.lossyScale.y);
-            // Despite the names, LB holds the max (upper-right) corner and RT the min corner, both
-            // built from the local rect scaled into world space.
-            var LB = m_RectTransform.position + new Vector3(m_RectTransform.rect.max.x * m_RectTransform.lossyScale.x, m_RectTransform.rect.max.y * m_RectTransform.lossyScale.y);
-            var RT = m_RectTransform.position + new Vector3(m_RectTransform.rect.min.x * m_RectTransform.lossyScale.x, m_RectTransform.rect.min.y * m_RectTransform.lossyScale.y);
+            // The max (upper-right) and min corners, built from the local rect scaled into world space.
+            var max = m_RectTransform.position + new Vector3(m_RectTransform.rect.max.x * m_RectTransform.lossyScale.x, m_RectTransform.rect.max.y * m_RectTransform.lossyScale.y);
+            var min = m_RectTransform.position + new Vector3(m_RectTransform.rect.min.x * m_RectTransform.lossyScale.x, m_RectTransform.rect.min.y * m_RectTransform.lossyScale.y);
             
-            var s_LB = m_ParentRectTransform.position + new Vector3(m_ParentRectTransform.rect.max.x * m_ParentRectTransform.lossyScale.x, m_ParentRectTransform.rect.max.y * m_ParentRectTransform.lossyScale.y);
-            var s_RT = m_ParentRectTransform.position + new Vector3(m_ParentRectTransform.rect.min.x * m_ParentRectTransform.lossyScale.x, m_ParentRectTransform.rect.min.y * m_ParentRectTransform.lossyScale.y);
+            var parentMax = m_ParentRectTransform.position + new Vector3(m_ParentRectTransform.rect.max.x * m_ParentRectTransform.lossyScale.x, m_ParentRectTransform.rect.max.y * m_ParentRectTransform.lossyScale.y);
+            var parentMin = m_ParentRectTransform.position + new Vector3(m_ParentRectTransform.rect.min.x * m_ParentRectTransform.lossyScale.x, m_ParentRectTransform.rect.min.y * m_ParentRectTransform.lossyScale.y);
             
             Vector3 shiftV = new Vector3(0, 0);
 
             // Per axis, the min side is checked first. Example: a min x of -10 against a parent
             // min of 0 gives shiftV.x = 10. A rect wider than its parent is therefore aligned to
             // the parent's min edge.
-            if (RT.x < s_RT.x)
-                shiftV.x = s_RT.x - RT.x;
-            else if (LB.x > s_LB.x)
-                shiftV.x = s_LB.x - LB.x;
-            if (RT.y < s_RT.y)
-                shiftV.y = s_RT.y - RT.y;
-            else if (LB.y > s_LB.y)
-                shiftV.y = s_LB.y - LB.y;
+            if (min.x < parentMin.x)
+                shiftV.x = parentMin.x - min.x;
+            else if (max.x > parentMax.x)
+                shiftV.x = parentMax.x - max.x;
+            if (min.y < parentMin.y)
+                shiftV.y = parentMin.y - min.y;
+            else if (max.y > parentMax.y)
+                shiftV.y = parentMax.y - max.y;
 
             m_RectTransform.position += shiftV;
         }
