@@ -62,7 +62,7 @@ public class Arrow : MonoBehaviour
 			return false;
 		}
 		Vector3 position = camera.ScreenToWorldPoint(finger.ScreenPosition);
-		position.z = base.transform.position.z;
+		position.z = transform.position.z;
 		return m_Collider.bounds.Contains(position);
 	}
 
@@ -71,19 +71,19 @@ public class Arrow : MonoBehaviour
 		this.directionIndex = directionIndex;
 		if (directions[directionIndex] == Vector3Int.right)
 		{
-			base.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+			transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 		}
 		if (directions[directionIndex] == Vector3Int.up)
 		{
-			base.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
+			transform.rotation = Quaternion.Euler(0f, 0f, 90f);
 		}
 		if (directions[directionIndex] == Vector3Int.left)
 		{
-			base.transform.rotation = Quaternion.Euler(0f, 0f, 180f);
+			transform.rotation = Quaternion.Euler(0f, 0f, 180f);
 		}
 		if (directions[directionIndex] == Vector3Int.down)
 		{
-			base.transform.rotation = Quaternion.Euler(0f, 0f, 270f);
+			transform.rotation = Quaternion.Euler(0f, 0f, 270f);
 		}
 	}
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public sealed class GameObject : Object
 	{
-		internal const string Kept = "DontDestroyOnLoad";
+		internal const string DontDestroyOnLoadScene = "DontDestroyOnLoad";
 		[NonSerialized] internal string scene;
 		[NonSerialized] internal bool dying;
 		internal List<Component> components = new List<Component>();

@@ -45,7 +45,7 @@ namespace UnityEngine
 			var root = go.transform;
 			while (root.parent != null)
 				root = root.parent;
-			root.setScene(GameObject.Kept);
+			root.setScene(GameObject.DontDestroyOnLoadScene);
 		}
 
 		public static T FindObjectOfType<T>() where T : Object
@@ -138,7 +138,7 @@ namespace UnityEngine
 			list = new List<FieldInfo>();
 			for (var t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsNotSerialized && (t.Assembly == engine ? true :
+					if (!f.IsNotSerialized && (t.Assembly == engine ||
 						!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && serializable(f.FieldType)))
 						list.Add(f);
 			return fields[type] = list;

@@ -150,7 +150,7 @@ namespace UnityEngine
 
 		static void load(string name)
 		{
-			clear(go => go.scene != GameObject.Kept);
+			clear(go => go.scene != GameObject.DontDestroyOnLoadScene);
 			ActiveScene = building = name;
 			try { scenes[name](); } catch (Exception e) { Log(e); }
 			building = null;

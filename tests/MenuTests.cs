@@ -1,4 +1,4 @@
-// Job tests for the start, the menu and its dialogs, and the services (JOBS.md 1-6, 13-20).
+// Tests of the start, the tutorial, the menu and its dialogs, and the services (sound, analytics, purchases, ads, remote balance).
 using System;
 using System.IO;
 using System.Linq;
@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-public class MenuJobsTests : GameTest
+public class MenuTests : GameTest
 {
 	// The menu of a returning player whose daily reward is already taken.
 	void menu(GameMode mode = GameMode.A)
@@ -26,7 +26,7 @@ public class MenuJobsTests : GameTest
 	static int count(string line) => World.Lines.Count(l => l == line);
 
 	[Fact]
-	public void Job1_StartPicksModeKeepsPrefabsAndOpensTutorialOnlyOnFirstRun()
+	public void Start_PicksModeKeepsPrefabsAndOpensTutorialOnlyOnFirstRun()
 	{
 		World.Start("LoadingScene");
 		Do("wait 1");
@@ -49,7 +49,7 @@ public class MenuJobsTests : GameTest
 	[Theory]
 	[InlineData(GameMode.A)]
 	[InlineData(GameMode.B)]
-	public void Job2_TutorialShowsHintsOneByOneThenPlays(GameMode mode)
+	public void Tutorial_ShowsHintsOneByOneThenPlays(GameMode mode)
 	{
 		Start(mode, needTutorial: true);
 		Do("wait 1");
@@ -69,7 +69,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job3_MenuShowsLevelsOpenOrPricedCrystalsAndFlipsSound()
+	public void Menu_ShowsLevelsOpenOrPricedCrystalsAndFlipsSound()
 	{
 		PlayerData.Crystals = 7;
 		PlayerData.SetLevelIsOpen(3);
@@ -91,7 +91,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job3_MenuOffersOnePromptWheelElseRateUsAtListedCountElseInterstitial()
+	public void Menu_OffersOnePromptWheelElseRateUsAtListedCountElseInterstitial()
 	{
 		PlayerData.DoneLevelsCount = 2;
 		MenuScreen.FromLevel = true;
@@ -113,7 +113,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job4_PlayLevelDialogShowsLevelAndPlaysItOrOpensRecords()
+	public void PlayLevelDialog_ShowsLevelAndPlaysItOrOpensRecords()
 	{
 		PlayerData.SetLevelIsOpen(2);
 		PlayerData.SetLevelDone(2);
@@ -138,7 +138,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job5_BuyLevelWithEnoughCrystalsOpensAndLoadsItElseOpensShop()
+	public void BuyLevelDialog_EnoughCrystalsOpensAndLoadsLevelElseOpensShop()
 	{
 		PlayerData.Crystals = 12;
 		menu();
@@ -164,7 +164,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job6_ShopShowsPacksBuysUnpaidForNothingAndWatchGrantsOneCrystal()
+	public void Shop_ShowsPacksBuysUnpaidForNothingAndWatchGrantsOneCrystal()
 	{
 		menu();
 		Do("click Shop", "wait 1");
@@ -186,7 +186,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job13_DailyWheelSpinsAndCollectAddsItsCrystals()
+	public void RewardWheel_DailySpinThenCollectAddsItsCrystals()
 	{
 		Start(GameMode.A);
 		Do("wait 1", "click FortuneWheel", "wait 1");
@@ -211,7 +211,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job14_NameDialogNeedsANameThenRecordsShowServerTableWithPlayerHighlighted()
+	public void Records_NameDialogNeedsANameThenShowsServerTableWithPlayerHighlighted()
 	{
 		Server.StoreRecord("someone-else", "Ann", 1, 99999);
 		PlayerData.SetLevelHighscore(1, 300);
@@ -232,7 +232,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job15_RateStopsFurtherAsksAndOpensStoreLaterJustCloses()
+	public void RateUs_RateStopsFurtherAsksAndOpensStoreLaterJustCloses()
 	{
 		PlayerData.DoneLevelsCount = 2;
 		menu();
@@ -254,7 +254,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job16_EventsPlayTheirSounds()
+	public void Sound_EventsPlayTheirSounds()
 	{
 		menu();
 		Do("click Level 1", "click Play", "wait 6");
@@ -269,7 +269,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job16_SoundSetToOffStaysOffOnTheNextStart()
+	public void Sound_SetToOffStaysOffOnTheNextStart()
 	{
 		menu();
 		Do("click ChangeSound", "quit");
@@ -280,7 +280,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job17_MenuSideEventsAreLogged()
+	public void Analytics_MenuSideEventsAreLogged()
 	{
 		menu();
 		Do("click Shop", "wait 1", "click Close", "click Level 1", "click Play", "wait 1", "click Menu", "wait 1", "quit");
@@ -290,7 +290,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job18_StoreListsPacksAndOnlyAProcessedPurchaseGrantsCrystalsAndStopsAds()
+	public void Purchases_StoreListsPacksAndOnlyAProcessedPurchaseGrantsCrystalsAndStopsAds()
 	{
 		menu();
 		Assert.True(Logged("[store] initialized pack_small=$0.99 pack_medium=$1.99 pack_large=$4.99"));
@@ -308,7 +308,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job19_BannerInMenuHiddenInPlayInterstitialBackFromLevelNoneForPayer()
+	public void Ads_BannerInMenuHiddenInPlayInterstitialBackFromLevelNoneForPayer()
 	{
 		menu();
 		Assert.Equal(1, count("[ads] banner shown"));
@@ -325,7 +325,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job20_RemoteBalanceReplacesAnOlderSavedFileButNotANewerOne()
+	public void RemoteBalance_ReplacesAnOlderSavedFileButNotANewerOne()
 	{
 		var json = Resource(GameMode.A).Replace("\"Pack1Crystals\": \"20\"", "\"Pack1Crystals\": \"99\"");
 		var saved = Path.Combine(Application.persistentDataPath, "pathman.json");

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class PlayJobsTests : GameTest
+public class PlayTests : GameTest
 {
 	// Saves a tiny balance (version 9.0) whose level 1 plays on that map; settings are pairs, "Lives" goes to level 1.
 	static void tinyBalance(GameMode mode, string map, params string[] settings) => SaveBalance(mode, data =>
